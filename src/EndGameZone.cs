@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class EndGameZone : MonoBehaviour {
+	void Awake () {
+		// Hides the mesh at runtime so the zone can stay visible in the editor.
+		renderer.enabled = false;
+	}
+}
