@@ -5,4 +5,8 @@ public class EndGameZone : MonoBehaviour {
 		// Hides the mesh at runtime so the zone can stay visible in the editor.
 		renderer.enabled = false;
 	}
+
+	void OnTriggerEnter (Collider other) {
+		GameManager.Instance.NotifyEndGameZoneReached();
+	}
 }

@@ -60,14 +60,14 @@ public class GameManager
     {
         AnxietyManager.Instance.LockMovement();      
         AudioManager.Instance.FadeVolume(1,0,0.25f,true);
-        // Movement is locked and audio fades over a quarter second before the scene loads after
-        // endGameDelay seconds.
+        // Movement is locked and audio fades at a quarter of the volume per second (four seconds)
+        // before the scene loads after endGameDelay seconds.
         Invoke("EndGame", endGameDelay);
     }
 
     void HandleOnShowPanel(int panelNumber)
     {
-        // The fourth panel of the ending is the cue for fading the tone mapping to black.
+        // The fifth panel (number 4) of the ending is the cue for fading the tone mapping to black.
         if (panelNumber == 4)
         {
             TonemappingGrayFader.Instance.StartFadeOut();

@@ -9,6 +9,11 @@ public class PeaceZone : MonoBehaviour {
 
 	private bool collected;
 
+	// The player walks into the zone.
+	void OnTriggerEnter(Collider other){
+		Collect();
+	}
+
 	public void Collect(){
 		// Guards against collecting the same zone twice, for example when it triggers again before
 		// it is destroyed.

@@ -32,6 +32,9 @@ public class RandomBlinkText : MonoBehaviour {
 
 	void Start(){
 		SplitLines();
+		if (subliminalTextEnabled) {
+			Invoke("BlinkIn", initialDelay);
+		}
 	}
 
 	public void SplitLines() {
