@@ -20,6 +20,8 @@ public class IntroTests {
 		Assert.False (Play.OnScreen ("A forest at dusk."));
 	}
 
+	static FadingPanel Newest () { return EnginePlayer.SceneObjects.Select (o => o.GetComponent<FadingPanel> ()).Last (p => p != null); }
+
 	[Fact]
 	public void SpaceSkipsAPanelButNotFromTheFifthOnNorTheLast () {
 		Play.Load ("IntroScene");
@@ -31,13 +33,14 @@ public class IntroTests {
 		Assert.True (Play.OnScreen ("Your breath is short."));
 		for (int i = 0; i < 5; i++) Play.Press ("Space");
 		Assert.Equal (4, sequence.currentPanelNumber);
-		FadingPanel fifth = EnginePlayer.SceneObjects.Select (o => o.GetComponent<FadingPanel> ()).Last (p => p != null);
-		Assert.NotEqual (FadingPanel.PanelState.Disappear, fifth.panelState);
+		Assert.NotEqual (FadingPanel.PanelState.Disappear, Newest ().panelState);
 		Play.Wait (4.5f);
 		Assert.Equal (5, sequence.currentPanelNumber);
 		sequence.canSkipPanel = true;
+		FadingPanel last = Newest ();
 		Play.Press ("Space");
-		Assert.Equal (5, sequence.currentPanelNumber);
+		Assert.NotEqual (FadingPanel.PanelState.Disappear, last.panelState);
+		Assert.Same (last, Newest ());
 		Assert.Equal ("IntroScene", EnginePlayer.scene);
 	}
 

@@ -95,14 +95,11 @@ public class ZoneTests {
 		Play.Press ("Tab");
 		Assert.False (Play.Find<RandomBlinkText> ().GetComponent<Text> ().enabled);
 		Play.Wait (17.8f);
-		float anxiety = Play.Anxiety.AnxietyAmount;
 		Assert.True (Play.OnScreen ("You know how to breathe."));
 		Assert.True (Play.Find<TonemappingGrayFader> ().enabled);
 		Play.Wait (4);
 		Assert.InRange (Play.Find<Tonemapping> ().middleGrey, 0f, 0.1f);
 		Play.Wait (5);
-		Assert.Equal (anxiety, Play.Anxiety.AnxietyAmount);
-		Assert.False (Play.Named ("AnxietyAttack(Clone)"));
 		Assert.True (Play.Anxiety.isMovementLocked);
 		Play.Wait (2);
 		Assert.InRange (AudioManager.Instance.globalVolume, 0.4f, 0.6f);

@@ -160,11 +160,6 @@ namespace UnityEngine {
 		public Camera camera { get { return GetComponent<Camera> (); } }
 		public Renderer renderer { get { return GetComponent<Renderer> (); } }
 		public Light light { get { return GetComponent<Light> (); } }
-
-		internal override void DestroyNow () {
-			gameObject.components.Remove (this);
-			destroyed = true;
-		}
 	}
 
 	public class Behaviour : Component {
