@@ -5,7 +5,6 @@ namespace UnityEngine {
 	public struct Vector2 {
 		public float x, y;
 		public Vector2 (float x, float y) { this.x = x; this.y = y; }
-		public override string ToString () { return string.Format ("({0:0.00}, {1:0.00})", x, y); }
 	}
 
 	public struct Vector3 {
