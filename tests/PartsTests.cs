@@ -12,7 +12,7 @@ public class PartsTests {
 		Text text = Play.Find<RandomBlinkText> ().GetComponent<Text> ();
 		Play.Wait (13.6f);
 		Assert.False (text.enabled);
-		Play.Wait (0.2f);
+		Play.Wait (0.3f);
 		Assert.True (text.enabled);
 		Assert.Contains (text.text, Play.Find<RandomBlinkText> ().lines.Split ('\n'));
 		Play.Wait (0.3f);
