@@ -19,8 +19,6 @@ public class AnxietyAttackManager : MonoBehaviour {
 	}
 
 	public void StartAnxietyAttacks () {
-		// Called again (HintManager can end the hints twice), it keeps a single chain of attacks.
-		CancelInvoke ("AnxietyAttack");
 		Invoke ("AnxietyAttack", Random.Range (attackMinTime, attackMaxTime));
 	}
 

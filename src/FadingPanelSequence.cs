@@ -106,6 +106,7 @@ public class FadingPanelSequence : MonoBehaviour {
 			if (currentPanel && currentPanel.panelState != FadingPanel.PanelState.Disappear) {
 				currentPanel.PanelDisappear ();
 				CancelInvoke ("NextPanel");
+				CancelInvoke ("NoMorePanels");
 				// Ends the sequence at once; the current panel still fades out by itself.
 				NoMorePanels ();
 			}

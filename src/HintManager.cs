@@ -76,9 +76,13 @@ public class HintManager : MonoBehaviour {
                 if (currentPanel && currentPanel.hintState != HintPanel.HintState.Disappear)
                 {
                     currentPanel.HintDisappear();
-                    // A skip cancels every hint still waiting and starts the game at once.
+                    // A skip cancels every hint still waiting and starts the game at once, unless the
+                    // last hint already started it when it appeared.
                     CancelInvoke("NextHint");
-                    NoMoreHints();
+                    if (hintNumber + 1 < splittedHints.Length)
+                    {
+                        NoMoreHints();
+                    }
                 }
             }
 		}

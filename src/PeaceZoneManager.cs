@@ -87,7 +87,7 @@ public class PeaceZoneManager : MonoBehaviour {
 			// If the cast hits nothing, hit is left at its default value.
 			spawnPos = hit.point;
 			rotation = Quaternion.identity;
-			rotation.SetFromToRotation(spawnPos, spawnPos+hit.normal);
+			rotation.SetFromToRotation(Vector3.up, hit.normal);
 			spawnAttempts--;
 		} while(!IsValidSpawnPosition(spawnPos) && spawnAttempts > 0);
 		Debug.Log("Deciding peacezone position with "+spawnAttempts+" attempts left.");

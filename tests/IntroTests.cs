@@ -23,7 +23,7 @@ public class IntroTests {
 	static FadingPanel Newest () { return EnginePlayer.SceneObjects.Select (o => o.GetComponent<FadingPanel> ()).Last (p => p != null); }
 
 	[Fact]
-	public void SpaceSkipsAPanelButNotFromTheFifthOnNorTheLast () {
+	public void SpaceSkipsAPanelButNotFromTheFifthOnNorTheLastWhereReturnEndsTheIntroOnce () {
 		Play.Load ("IntroScene");
 		Play.Wait (0.1f);
 		var sequence = Play.Find<FadingPanelSequence> ();
@@ -42,6 +42,11 @@ public class IntroTests {
 		Assert.NotEqual (FadingPanel.PanelState.Disappear, last.panelState);
 		Assert.Same (last, Newest ());
 		Assert.Equal ("IntroScene", EnginePlayer.scene);
+		// Late in the last panel, Return must end the sequence once: the fade is not started again.
+		Play.Wait (2.75f);
+		Play.Press ("Return");
+		Play.Wait (1.85f);
+		Assert.InRange (AudioManager.Instance.globalVolume, 0f, 0.2f);
 	}
 
 	[Fact]

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -24,7 +26,12 @@ public class OpeningTests {
 		Assert.True (Play.OnScreen ("Find the places of peace: the radar grows near one."));
 		Assert.False (Play.Anxiety.isMovementLocked);
 		Assert.InRange (counter.alpha, 0.3f, 0.7f);
-		Assert.True (Play.WaitFor (() => Play.Named ("AnxietyAttack(Clone)") != null, 41));
+		// Space hides the last hint; the game started when it appeared and starts no second chain of attacks.
+		Play.Wait (0.3f);
+		Play.Press ("Space");
+		var attacks = new HashSet<GameObject> ();
+		Play.WaitFor (() => { attacks.UnionWith (EnginePlayer.SceneObjects.Where (o => o.name == "AnxietyAttack(Clone)")); return false; }, 39);
+		Assert.Single (attacks);
 	}
 
 	[Fact]
