@@ -18,7 +18,7 @@ public class HeartBeatManager : MonoBehaviour {
     public float veinsBeatIntensityBoostMax;
 
 
-	private float beatFrequency;
+	private float beatInterval;
 
 	void Awake(){
 		Instance = this;
@@ -33,7 +33,7 @@ public class HeartBeatManager : MonoBehaviour {
 	/// Each beat schedules the next one, so the interval follows the latest heart rate.
 	/// </summary>
 	public void HeartBeat(){
-		CalculateBeatFrequency ();
+		CalculateBeatInterval ();
 
 		audio.PlayOneShot (soundHeartBeats[Random.Range(0,soundHeartBeats.Length)], heartVolume);
 
@@ -46,12 +46,12 @@ public class HeartBeatManager : MonoBehaviour {
             veinsOverlay.intensity = Mathf.Min(veinsOverlay.intensity, AnxietyManager.Instance.SmoothedAnxietyAmount * (1+boost));
         }
 
-		Invoke ("HeartBeat", beatFrequency);
+		Invoke ("HeartBeat", beatInterval);
 	}
 
-	public void CalculateBeatFrequency(){
+	public void CalculateBeatInterval(){
 		// Beats per minute to seconds per beat: 60 bpm gives 1 second, 120 gives 0.5.
-		beatFrequency = 60.0f / heartRate;
+		beatInterval = 60.0f / heartRate;
 	}
 
 	public void AdjustHeartBeatForAnxiety(float anxietyAmount){
