@@ -250,11 +250,9 @@ public class BreathManager : MonoBehaviour {
 		}
 		desiredBreathHelpColor.a = Mathf.Max (breathBar.color.a, breathHelpMinimumAlpha);
 
-		currentBreathBarColor = breathHelpIndicator.color;
 		// breathHelpLerpSpeed appears twice, so higher anxiety speeds the colour change more when
 		// that speed is larger.
-		currentBreathBarColor = Color.Lerp (currentBreathBarColor, desiredBreathHelpColor, deltaTime * breathHelpLerpSpeed * (1f + anxiety * breathHelpLerpSpeed));
-		breathHelpIndicator.color = currentBreathBarColor;
+		breathHelpIndicator.color = Color.Lerp (breathHelpIndicator.color, desiredBreathHelpColor, deltaTime * breathHelpLerpSpeed * (1f + anxiety * breathHelpLerpSpeed));
 	}
 	
 	public void AdjustBreathForAnxiety (float anxiety) {

@@ -50,9 +50,9 @@ public class PeaceZoneRadar : MonoBehaviour {
         }
     }
 
-    public void SetRadarSizeAlpha(float _size, float alpha = 1)
+    public void SetRadarSizeAlpha(float size, float alpha = 1)
     {
-        radarImage.rectTransform.sizeDelta = new Vector2(_size, _size);
+        radarImage.rectTransform.sizeDelta = new Vector2(size, size);
         Color tmpColor = radarImage.color;
         tmpColor.a = alpha;
         radarImage.color = tmpColor;
