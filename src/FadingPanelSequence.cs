@@ -50,7 +50,7 @@ public class FadingPanelSequence : MonoBehaviour {
 		// Every char counts as a separator, so "\r\n" produces an empty entry and blank panels
 		// appear between the lines.
 		string newlineString = System.Environment.NewLine + "\n" + "\r";
-		splittedPanelTexts = panelsText.Split ((newlineString).ToCharArray ());
+		splittedPanelTexts = panelsText.Split (newlineString.ToCharArray ());
 	}
 	
 	public void ShowPanel () {
@@ -96,7 +96,7 @@ public class FadingPanelSequence : MonoBehaviour {
 	
 	public void NextPanel () {
 		// Show next panel
-		currentPanelNumber = Mathf.Min ((currentPanelNumber + 1), (splittedPanelTexts.Length - 1));
+		currentPanelNumber = Mathf.Min (currentPanelNumber + 1, splittedPanelTexts.Length - 1);
 		ShowPanel ();
 	}
 	
